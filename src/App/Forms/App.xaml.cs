@@ -1,4 +1,5 @@
 using App.Forms.Services;
+using App.Module.Base.UI.Services;
 using App.Services;
 using HazMat.Forms.Services;
 using HazMat.Forms.Tools;
@@ -28,6 +29,7 @@ namespace App.Forms
             DependencyService.Register<OSHAService>();
             DependencyService.Register<IssueService>();
             DependencyService.Register<DialogService>();
+            DependencyService.Register<CredentialsService>();
             DependencyService.Register<InAppBillingService>();
             DependencyService.Register<AppRateService>();
             // Get returns the shared global instance, so this Init prepares the one later callers

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using App.Forms;
-using App.Model;
 using HazMat.Forms.Views.Issue;
 using Xamarin.Forms;
 

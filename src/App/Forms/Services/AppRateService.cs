@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using App.Tools;
-using Plugin.CurrentActivity;
 using Plugin.StoreReview;
 using System.Threading.Tasks;
 using Plugin.StoreReview.Abstractions;

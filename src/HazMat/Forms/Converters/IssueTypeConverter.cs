@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 using System.Resources;
-using App.Forms.Resources;
-using HazMat.Forms.Resorces;
 using HazMat.Model;
 
 namespace HazMat.Forms.Converters

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using App.Forms;
-using App.Model;
 using OSHASafety;
 using Xamarin.Forms;
 

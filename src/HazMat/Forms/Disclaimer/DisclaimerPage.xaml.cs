@@ -1,5 +1,4 @@
 using App.Forms.Tools;
-using HazMat.Forms.Resorces;
 using HazMat.Forms.Tools;
 using System;
 using System.IO;

@@ -1,5 +1,3 @@
-using OSHA.Security;
-using OSHA.Service;
 using OSHA.Model;
 
 using Xamarin.Forms;

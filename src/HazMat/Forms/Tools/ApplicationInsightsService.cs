@@ -2,7 +2,6 @@ using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
 using Microsoft.ApplicationInsights.Extensibility;
 
-using OSHA.Service;
 
 namespace HazMat.Forms.Tools
 {

@@ -1,5 +1,4 @@
 using System;
-using App.Model;
 using HazMat.Forms.Tools;
 using Xamarin.Forms;
 

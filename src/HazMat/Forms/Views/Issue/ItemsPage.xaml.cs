@@ -1,5 +1,4 @@
 using App.Forms;
-using App.Model;
 using HazMat.Forms.Tools;
 using Xamarin.Forms;
 
