@@ -20,6 +20,9 @@ namespace Stubs
         /// <summary>Sets up Xamarin.Forms on this stand-in; the host and the tests call it first.</summary>
         public static void Init()
         {
+            // A phone gives the app its personal and application data folders ready made.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify));
             Device.PlatformServices = new PhonePlatform();
             Device.Info = new PhoneInfo();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();

@@ -30,7 +30,6 @@ static class Phone
         if (newDevice)
         {
             var home = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString());
-            Directory.CreateDirectory(Path.Combine(home, ".config"));
             Environment.SetEnvironmentVariable("HOME", home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
             UserDialogs.Instance = new UserDialogs();

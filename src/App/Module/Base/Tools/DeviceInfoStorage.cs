@@ -27,7 +27,6 @@ namespace App.Module.Base.Tools
             if (DeviceInfo == null)
             {
                 DeviceInfo = new DeviceInfo { Id = Guid.NewGuid().ToString() };
-                Directory.CreateDirectory(localFolder);
                 storage.SerializeObject(DeviceInfo, file);
                 FirstVisit = true;
             }
