@@ -13,6 +13,7 @@ namespace App.Forms.Views
 
             Children.Add(new GuidePage());
             Children.Add(new HazMat.Forms.SettingsPage());
+            Children.Add(new HazMat.Forms.Views.Issue.ItemsPage());
 
             CurrentPageChanged += (sender, e) => { Title = CurrentPage.Title; };
 
