@@ -1,0 +1,53 @@
+using Acr.UserDialogs;
+using App.Module.UI.Base.Services;
+using App.Module.UI.Base.Views;
+using App.Services;
+using Xamarin.Forms;
+using Xunit;
+
+public class SharedTests
+{
+    [Fact]
+    public void HtmlViewPage_shows_an_embedded_page_and_an_address()
+    {
+        Phone.Launch();
+        var page = new HtmlViewPage("Disclaimer");
+        var webView = page.Find<WebView>();
+
+        page.LoadFromEmbedded("disclaimer.html");
+        Assert.Contains("<h1>Disclaimer</h1>", ((HtmlWebViewSource)webView.Source).Html);
+
+        page.LoadUrl("https://example.com/rules");
+        Assert.Equal("https://example.com/rules", ((UrlWebViewSource)webView.Source).Url);
+    }
+
+    [Fact]
+    public void SettingsService_keeps_a_value_for_the_next_launch_deletes_it_and_ignores_an_empty_key()
+    {
+        Phone.Launch();
+        new SettingsService().Save("token", "abc");
+        new SettingsService().Save(" ", "ignored");
+        Phone.Launch(newDevice: false);
+
+        Assert.Equal("abc", new SettingsService().Get("token"));
+        new SettingsService().Delete("token");
+        Assert.Null(new SettingsService().Get("token"));
+        Assert.Null(new SettingsService().Get(" "));
+    }
+
+    [Fact]
+    public void Confirm_runs_the_retry_only_when_the_answer_is_yes()
+    {
+        Phone.Launch();
+        var dialogs = new DialogService();
+        var runs = 0;
+
+        dialogs.Confirm(() => runs++).Wait();
+        Assert.Equal(0, runs);
+
+        UserDialogs.Instance.NextConfirm = true;
+        dialogs.Confirm(() => runs++).Wait();
+        Assert.Equal(1, runs);
+        Assert.Equal("Are you sure?", Phone.LastDialog);
+    }
+}
