@@ -6,20 +6,13 @@ using Xunit;
 
 public class GuideTests
 {
-    static GuidePage OpenPart(App.Forms.App app, string dataPath)
-    {
-        var guide = app.Tab<GuidePage>();
-        guide.List().SelectedItem = guide.Rows<RegulationCategory>().Single(x => x.DataPath == dataPath);
-        return (GuidePage)app.Top();
-    }
-
     [Fact]
     public void A_part_lists_its_sections_with_odd_rows_locked_and_a_free_section_shows_its_text()
     {
         var app = Phone.Launch();
         Assert.Equal(53, app.Tab<GuidePage>().Rows<RegulationCategory>().Count);
 
-        var part = OpenPart(app, "1910");
+        var part = app.OpenPart("1910");
         Assert.Equal("1910 General Industry", part.Title);
         var rows = part.Rows<RegulationCategory>();
         Assert.Equal(new[] { "1910.1", "1910.2", "1910.22", "1910.23", "1910.134", "1910.147" }, rows.Select(x => x.Id));
@@ -42,9 +35,9 @@ public class GuideTests
     public void A_part_with_one_section_leaves_it_open_and_a_reserved_part_is_empty()
     {
         var app = Phone.Launch();
-        Assert.False(Assert.Single(OpenPart(app, "1902").Rows<RegulationCategory>()).Locked);
+        Assert.False(Assert.Single(app.OpenPart("1902").Rows<RegulationCategory>()).Locked);
         app.Navigation().PopAsync();
-        Assert.Empty(OpenPart(app, "1900").Rows<RegulationCategory>());
+        Assert.Empty(app.OpenPart("1900").Rows<RegulationCategory>());
     }
 
     [Fact]
@@ -66,7 +59,7 @@ public class GuideTests
     public void The_web_command_opens_the_section_address()
     {
         var app = Phone.Launch();
-        OpenPart(app, "1926").List().SelectedItem = app.Top().Rows<RegulationCategory>()[0];
+        app.OpenPart("1926").List().SelectedItem = app.Top().Rows<RegulationCategory>()[0];
 
         app.Top().Toolbar("Web");
 

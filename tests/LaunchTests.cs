@@ -33,9 +33,8 @@ public class LaunchTests
     public void A_view_event_reaches_the_client_with_its_own_and_the_common_properties()
     {
         var app = Phone.Launch();
-        var guide = app.Tab<GuidePage>();
 
-        guide.List().SelectedItem = guide.Rows<RegulationCategory>()[0];
+        app.OpenPart("1910");
 
         var view = Phone.Sent.Single(x => x.Name == "view-selection").Properties;
         Assert.Equal("GuidePage", view["event"]);
@@ -55,8 +54,7 @@ public class LaunchTests
 
         var app = Phone.Launch(newDevice: false);
         Assert.Equal(1, CrossStoreReview.Current.RequestCount);
-        var guide = app.Tab<GuidePage>();
-        guide.List().SelectedItem = guide.Rows<RegulationCategory>()[0];
+        app.OpenPart("1910");
         Phone.Launch(newDevice: false);
         Assert.Equal(1, CrossStoreReview.Current.RequestCount);
     }

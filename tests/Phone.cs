@@ -64,6 +64,14 @@ static class Phone
     /// <summary>The page on top of the navigation stack.</summary>
     public static Page Top(this App.Forms.App app) => app.Navigation().CurrentPage;
 
+    /// <summary>Selects a part in the guide tab and returns the page of its sections.</summary>
+    public static HazMat.Forms.Views.Guide.GuidePage OpenPart(this App.Forms.App app, string dataPath)
+    {
+        var guide = app.Tab<HazMat.Forms.Views.Guide.GuidePage>();
+        guide.List().SelectedItem = guide.Rows<OSHASafety.RegulationCategory>().Single(x => x.DataPath == dataPath);
+        return (HazMat.Forms.Views.Guide.GuidePage)app.Top();
+    }
+
     public static T Find<T>(this Element element, Func<T, bool> match = null) where T : Element =>
         All(element).OfType<T>().First(x => match == null || match(x));
 

@@ -11,13 +11,6 @@ public class PremiumTests
 {
     const string Product = "co.peldator.oshasafety.premium";
 
-    static GuidePage OpenPart1910(App.Forms.App app)
-    {
-        var guide = app.Tab<GuidePage>();
-        guide.List().SelectedItem = guide.Rows<RegulationCategory>()[0];
-        return (GuidePage)app.Top();
-    }
-
     [Fact]
     public void An_unpaid_store_leaves_premium_inactive_on_every_upgrade_path()
     {
@@ -26,7 +19,7 @@ public class PremiumTests
 
         app.Tab<GuidePage>().Toolbar("Unlock All");
         settings.Tap("Upgrade");
-        var part = OpenPart1910(app);
+        var part = app.OpenPart("1910");
         part.List().SelectedItem = part.Rows<RegulationCategory>()[1];
         settings.Tap("Restore Purchases");
 
@@ -53,7 +46,7 @@ public class PremiumTests
         Assert.Equal("Your Premium is active.", settings.FindByName<Label>("lblInfo").Text);
         Assert.False(settings.FindByName<Button>("btnUpgrade").IsVisible);
         Assert.Empty(settings.ToolbarItems);
-        var part = OpenPart1910(app);
+        var part = app.OpenPart("1910");
         Assert.DoesNotContain(part.Rows<RegulationCategory>(), x => x.Locked);
         Assert.Empty(part.ToolbarItems);
 
@@ -66,7 +59,7 @@ public class PremiumTests
     {
         var app = Phone.Launch();
         CrossInAppBilling.Current.SetBought(Product);
-        var part = OpenPart1910(app);
+        var part = app.OpenPart("1910");
 
         part.List().SelectedItem = part.Rows<RegulationCategory>()[1];
 

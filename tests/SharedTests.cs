@@ -36,17 +36,17 @@ public class SharedTests
     }
 
     [Fact]
-    public void Confirm_runs_the_retry_only_when_the_answer_is_yes()
+    public async System.Threading.Tasks.Task Confirm_runs_the_retry_only_when_the_answer_is_yes()
     {
         Phone.Launch();
         var dialogs = new DialogService();
         var runs = 0;
 
-        dialogs.Confirm(() => runs++).Wait();
+        await dialogs.Confirm(() => runs++);
         Assert.Equal(0, runs);
 
         UserDialogs.Instance.NextConfirm = true;
-        dialogs.Confirm(() => runs++).Wait();
+        await dialogs.Confirm(() => runs++);
         Assert.Equal(1, runs);
         Assert.Equal("Are you sure?", Phone.LastDialog);
     }
