@@ -75,7 +75,7 @@ public class IssuesTests
     }
 
     [Fact]
-    public void Search_filters_the_list_by_title()
+    public void Search_filters_the_list_by_title_and_a_pull_to_refresh_reloads_it()
     {
         var app = Phone.Launch();
         var search = app.Tab<ItemsPage>().FindByName<SearchBar>("searchBar");
@@ -85,6 +85,12 @@ public class IssuesTests
 
         search.Text = "";
         Assert.Equal(6, Titles(app).Length);
+
+        search.Text = "tHIRD";
+        var list = app.Tab<ItemsPage>().List();
+        ((IListViewController)list).SendRefreshing();
+        Assert.Equal(6, Titles(app).Length);
+        Assert.False(list.IsRefreshing);
     }
 
     [Fact]

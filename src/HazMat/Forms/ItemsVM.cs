@@ -60,6 +60,7 @@ namespace HazMat.Forms
             // The list instance is replaced rather than changed, so this notification is what
             // refreshes the view.
             OnPropertyChanged(nameof(DisplayItems));
+            IsRefreshing = false;
         }
 
         private void ExecuteSearchCommand(object obj)
