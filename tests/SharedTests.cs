@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
 using Acr.UserDialogs;
 using App.Module.UI.Base.Services;
 using App.Module.UI.Base.Views;
@@ -36,7 +39,7 @@ public class SharedTests
     }
 
     [Fact]
-    public async System.Threading.Tasks.Task Confirm_runs_the_retry_only_when_the_answer_is_yes()
+    public async Task DialogService_runs_the_retry_only_on_yes_and_hides_the_loading_text_when_the_work_fails()
     {
         Phone.Launch();
         var dialogs = new DialogService();
@@ -49,5 +52,18 @@ public class SharedTests
         await dialogs.Confirm(() => runs++);
         Assert.Equal(1, runs);
         Assert.Equal("Are you sure?", Phone.LastDialog);
+
+        var console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            await Assert.ThrowsAsync<IOException>(() => dialogs.RunWithIndicator("Loading", Task.FromException<int>(new IOException())));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.EndsWith("loading done", output.ToString().Trim());
     }
 }

@@ -75,11 +75,15 @@ namespace App.Services
 
 			dialog.ShowLoading(text);
 
-			//wait for the action
-			var result = await action;
-			dialog.HideLoading();
-
-			return result;
+			try
+			{
+				//wait for the action
+				return await action;
+			}
+			finally
+			{
+				dialog.HideLoading();
+			}
 		}
 
 		/// <summary>
@@ -104,9 +108,15 @@ namespace App.Services
 
 			dialog.ShowLoading(text);
 
-			//wait for the action
-			await action;
-			dialog.HideLoading();
+			try
+			{
+				//wait for the action
+				await action;
+			}
+			finally
+			{
+				dialog.HideLoading();
+			}
 		}
 
 		#endregion

@@ -9,12 +9,12 @@ namespace App.Tools
 		public static string ToReadableString(this TimeSpan span)
 		{
 			string formatted = string.Format("{0}{1}{2}{3}",
-							 span.Duration().Days > 0 ? string.Format("{0:0} d ", span.Days) : string.Empty,
-							 span.Duration().Hours > 0 ? string.Format("{0:0} h ", span.Hours) : string.Empty,
-							 span.Duration().Minutes > 0 ? string.Format("{0:0} min ", span.Minutes) : string.Empty,
-							 span.Duration().Seconds > 0 ? string.Format("{0:0} sec", span.Seconds) : string.Empty);
+							 span.Duration().Days > 0 ? string.Format("{0:0} d ", span.Duration().Days) : string.Empty,
+							 span.Duration().Hours > 0 ? string.Format("{0:0} h ", span.Duration().Hours) : string.Empty,
+							 span.Duration().Minutes > 0 ? string.Format("{0:0} min ", span.Duration().Minutes) : string.Empty,
+							 span.Duration().Seconds > 0 ? string.Format("{0:0} sec", span.Duration().Seconds) : string.Empty);
 
-			if (formatted.EndsWith(", ")) formatted = formatted.Substring(0, formatted.Length - 2);
+			if (formatted.EndsWith(" ")) formatted = formatted.Substring(0, formatted.Length - 1);
 
 			if (string.IsNullOrEmpty(formatted)) formatted = "0 sec";
 
