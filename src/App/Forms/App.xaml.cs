@@ -34,8 +34,8 @@ namespace App.Forms
             DependencyService.Register<AppRateService>();
             // Get returns the shared global instance, so this Init prepares the one later callers
             // receive.
-            var view = DependencyService.Get<AppRateService>();
-            view.Init();
+            var appRateService = DependencyService.Get<AppRateService>();
+            appRateService.Init();
 
         }
     }
