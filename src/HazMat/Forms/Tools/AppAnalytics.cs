@@ -15,7 +15,7 @@ namespace HazMat.Forms.Tools
         /// The values are read once on first use of the class, so AppState must already be filled
         /// by then, or empty strings are sent for good.
         /// </summary>
-        private static readonly string AppName = AppState.Instance.AppKey ?? "";
+        private static readonly string AppKey = AppState.Instance.AppKey ?? "";
         private static readonly string Platform = AppState.Instance.AppPlatform ?? "";
 
         public static void Login(string email)
@@ -116,7 +116,7 @@ namespace HazMat.Forms.Tools
             var mergedEventProperties = new Dictionary<string, string>
             {
                 { "platform", Platform },
-                { "appkey", AppName },
+                { "appkey", AppKey },
             };
 
             if (AppState.Instance.CurrentUser != null)
