@@ -194,9 +194,9 @@ namespace HazMat.Forms.Services
             var document = XDocument.Parse(xmlContent).Document;
             // Expects an ArrayOfSectionModel root of SectionModel elements; a missing Title, Id or
             // Url element throws a NullReferenceException when the query runs.
-            var root = document.Element("ArrayOfSectionModel").Elements("SectionModel").ToArray();
+            var sectionElements = document.Element("ArrayOfSectionModel").Elements("SectionModel").ToArray();
 
-            var lst = root.Select(item => new RegulationCategory()
+            var lst = sectionElements.Select(item => new RegulationCategory()
             {
                 Title = item.Element("Title").Value,
                 Id = item.Element("Id").Value,

@@ -31,7 +31,7 @@ namespace HazMat.Forms.Tools
                     {
                         // Directory entries are skipped; folders are created from each file's path
                         // instead.
-                        continue;           // Ignore directories
+                        continue;
                     }
                     string entryFileName = zipEntry.Name;
 
@@ -66,7 +66,7 @@ namespace HazMat.Forms.Tools
                 {
                     // Giving the ZipFile ownership means Close also closes the stream passed in,
                     // so the caller must not reuse it.
-                    zf.IsStreamOwner = true; // Makes close also shut the underlying stream
+                    zf.IsStreamOwner = true;
                     zf.Close(); // Ensure we release resources
                 }
             }
